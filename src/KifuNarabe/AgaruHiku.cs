@@ -1,0 +1,10 @@
+namespace Galdetec.KifuNarabe
+{
+    public enum AgaruHiku
+    {
+        Yoru,
+        Hiku,
+        Agaru,
+        None
+    }
+}

@@ -1,0 +1,8 @@
+namespace Galdetec.KifuNarabe
+{
+    public enum DaHyoji
+    {
+        Visible,
+        Invisible
+    }
+}

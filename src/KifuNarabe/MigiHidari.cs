@@ -1,0 +1,10 @@
+namespace Galdetec.KifuNarabe
+{
+    public enum MigiHidari
+    {
+        Migi,
+        Hidari,
+        Sugu,
+        None
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galdetec.KifuNarabe
+{
+    public enum NariFunari
+    {
+        Nari,
+        Funari,
+        None
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galdetec.KifuNarabe
+{
+    public enum Sengo
+    {
+        SENTE,
+        GOTE,
+        NO_USE_ARG
+    }
+}
