@@ -135,7 +135,7 @@ namespace Galdetec.KifuNarabe
             }
 
             Okiba okiba = Okiba.SHOGIBAN;
-            if (DaHyoji.DaHyoji == daHyoji)
+            if (DaHyoji.Visible == daHyoji)
             {
                 if (Sengo.GOTE == sengo)
                 {
@@ -165,7 +165,7 @@ namespace Galdetec.KifuNarabe
             // 「持ち駒を打つ」の可能性をこの場に残しておく
             bool bKomaWoUtu = false;
 
-            if (DaHyoji.DaHyoji == daHyoji)
+            if (DaHyoji.Visible == daHyoji)
             {
                 // 駒台から打つ場合は盤上の駒の検出は不要
                 bKomaWoUtu = true;

@@ -124,9 +124,8 @@ namespace Galdetec.KifuNarabe
                         KomaSyurui syurui;
                         Converter.SfenSyokihaichiToSyurui(moji, out sengo, out syurui);
 
-                        var komas = taikyoku.Kifu.Kyokumen.Btns_ByOkibaSengoSyurui(
+                        var komas = taikyoku.Kifu.Kyokumen.Btns_ByOkibaSyurui(
                                 Okiba.KOMABUKURO,
-                                sengo,
                                 Converter.SyuruiToFunariCase(syurui));
                         Console.WriteLine("　　　　komas.Count=" + komas.Count);
                         // 駒

@@ -89,6 +89,8 @@ namespace Galdetec.KifuNarabe
             this.ittemaeSuji = -98;
             this.ittemaeDan = -98;
             this.sengo = Galdetec.KifuNarabe.Sengo.SENTE;
+            this.kifu.Kyokumen.ClearAllSelectedFlag();
+            this.kifu.Kyokumen.ClearAllMoverdFlag();
         }
 
         /// <summary>

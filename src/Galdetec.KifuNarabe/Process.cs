@@ -6,7 +6,7 @@ namespace Galdetec.KifuNarabe
 
     // 先手だ後手だ、場から来たんじゃないか、取られたのか、取られていない空のコマだとか、分からんので作った入れ物
     [Serializable()]
-    public class MasuBango
+    public class Process
     {
         public const int INITIALIZED_SUJI = -98;
         public const int INITIALIZED_DAN = -98;
@@ -99,7 +99,7 @@ namespace Galdetec.KifuNarabe
         }
 
         #region Public インスタンシエーション……
-        #region ……From MasuBango
+        #region ……From Process
         /// <summary>
         /// コピー コンストラクター
         /// </summary>
@@ -107,7 +107,7 @@ namespace Galdetec.KifuNarabe
         /// <param name="okiba">置いた場所</param>
         /// <param name="srcOkiba">元々置いてあった場所</param>
         /// <param name="dst">筋、段、種類のコピー元</param>
-        public MasuBango(Sengo sengo, Okiba okiba, Okiba srcOkiba, MasuBango dst)
+        public Process(Sengo sengo, Okiba okiba, Okiba srcOkiba, Process dst)
         {
             this.sengo = sengo;
 
@@ -135,7 +135,7 @@ namespace Galdetec.KifuNarabe
         /// <param name="srcDan">移動元の段</param>
         /// <param name="syurui">駒の種類</param>
         /// <param name="srcSyurui">移動元の駒の種類</param>
-        public MasuBango(Sengo sengo, Okiba okiba, Okiba srcOkiba, int suji, int dan, int srcSuji, int srcDan, KomaSyurui syurui, KomaSyurui srcSyurui)
+        public Process(Sengo sengo, Okiba okiba, Okiba srcOkiba, int suji, int dan, int srcSuji, int srcDan, KomaSyurui syurui, KomaSyurui srcSyurui)
         {
             this.sengo = sengo;
 
@@ -159,9 +159,9 @@ namespace Galdetec.KifuNarabe
         /// 用途：盤上のボタンのマスへの指定で、ひとまとめにして比較したいとき
         /// </summary>
         /// <returns></returns>
-        public MasuBango Src()
+        public Process Src()
         {
-            MasuBango m2 = new MasuBango(this.Sengo, this.Okiba, SrcOkiba, srcSuji, srcDan, TUKAWANAI_SRCSRC_SUJI, TUKAWANAI_SRCSRC_DAN, SrcSyurui, KomaSyurui.FU);
+            Process m2 = new Process(this.Sengo, this.Okiba, SrcOkiba, srcSuji, srcDan, TUKAWANAI_SRCSRC_SUJI, TUKAWANAI_SRCSRC_DAN, SrcSyurui, KomaSyurui.FU);
             return m2;
         }
 
@@ -175,12 +175,12 @@ namespace Galdetec.KifuNarabe
             return this.okiba == okiba2;
         }
 
-        public bool MatchOkiba(MasuBango m2)
+        public bool MatchOkiba(Process m2)
         {
             return this.MatchOkiba(m2.Okiba);
         }
         
-        public bool MatchSengo(MasuBango m2)
+        public bool MatchSengo(Process m2)
         {
             return this.sengo == m2.sengo;
         }
@@ -190,7 +190,7 @@ namespace Galdetec.KifuNarabe
             return YUKO_SUJI_MIN <= this.suji && suji == suji2 && this.suji <= YUKO_SUJI_MAX;
         }
 
-        public bool MatchSuji(MasuBango m2)
+        public bool MatchSuji(Process m2)
         {
             return MatchSuji(m2.Suji);
         }
@@ -200,7 +200,7 @@ namespace Galdetec.KifuNarabe
             return YUKO_DAN_MIN <= this.dan && this.dan <= YUKO_DAN_MAX && this.dan == dan2;
         }
 
-        public bool MatchDan(MasuBango m2)
+        public bool MatchDan(Process m2)
         {
             return MatchDan(m2.Dan);
         }
@@ -214,9 +214,9 @@ namespace Galdetec.KifuNarabe
         public bool MatchMasu(object obj2)
         {
             bool b = false;
-            if (obj2 is MasuBango)
+            if (obj2 is Process)
             {
-                MasuBango m2 = (MasuBango)obj2;
+                Process m2 = (Process)obj2;
 
                 b = this.MatchSuji(m2) && this.MatchDan(m2);
             }
@@ -227,24 +227,24 @@ namespace Galdetec.KifuNarabe
         public bool MatchKoma(object obj2)
         {
             bool b = false;
-            if (obj2 is MasuBango)
+            if (obj2 is Process)
             {
-                MasuBango m2 = (MasuBango)obj2;
+                Process m2 = (Process)obj2;
 
                 b = this.MatchSengo(m2) && this.MatchSuji(m2) && this.MatchDan(m2);
             }
             return b;
         }
         
-        public bool Match(MasuBango masu2)
+        public bool Match(Process masu2)
         {
             return this.MatchOkiba(masu2) && this.MatchSuji(masu2) && this.MatchDan(masu2);
         }
 
-        public bool ExistsIn(List<MasuBango> masu2Arr)
+        public bool ExistsIn(List<Process> masu2Arr)
         {
             bool exist = false;
-            foreach (MasuBango m2 in masu2Arr)
+            foreach (Process m2 in masu2Arr)
             {
 
                 if (m2 != null && this.MatchSengo(m2) && this.MatchSuji(m2) && this.MatchDan(m2))
@@ -256,9 +256,9 @@ namespace Galdetec.KifuNarabe
             return exist;
         }
 
-        public MasuBango Offset(Sengo sengo, int offsetSuji, int offsetDan)
+        public Process Offset(Sengo sengo, int offsetSuji, int offsetDan)
         {
-            return new MasuBango(sengo, this.Okiba, SrcOkiba, Suji + offsetSuji, Dan + offsetDan, SrcSuji, SrcDan, Syurui, SrcSyurui);
+            return new Process(sengo, this.Okiba, SrcOkiba, Suji + offsetSuji, Dan + offsetDan, SrcSuji, SrcDan, Syurui, SrcSyurui);
         }
 
         public string ToText()
@@ -288,7 +288,7 @@ namespace Galdetec.KifuNarabe
                         sRet = "袋";
                         break;
                     }
-                case MasuBango.DA_SUJI:
+                case Process.DA_SUJI:
                     {
                         sRet = Converter.SyuruiToSfenDa(this.Syurui);
                         break;
@@ -337,7 +337,7 @@ namespace Galdetec.KifuNarabe
                         break;
                     }
 
-                case MasuBango.DA_DAN:
+                case Process.DA_DAN:
                     {
                         sRet = "*";
                         break;
@@ -388,7 +388,7 @@ namespace Galdetec.KifuNarabe
                         break;
                     }
 
-                case MasuBango.DA_SUJI:
+                case Process.DA_SUJI:
                     {
                         sRet = "Ｄ";
                         break;
@@ -439,7 +439,7 @@ namespace Galdetec.KifuNarabe
                         break;
                     }
 
-                case MasuBango.DA_DAN:
+                case Process.DA_DAN:
                     {
                         sRet = "Ｄ";
                         break;
@@ -464,7 +464,7 @@ namespace Galdetec.KifuNarabe
                     }
             }
             sb.Append(sRet);
-            if (this.IsDaAction)
+            if (this.Nari && !this.PreNari)
             {
                 sb.Append("+");
             }
@@ -487,7 +487,7 @@ namespace Galdetec.KifuNarabe
         /// 出元 → 出先 の代入、これ一つで出元に出先は代入し終わるようにした……
         /// </summary>
         /// <param name="dst"></param>
-        public void MoveTo(MasuBango dst)
+        public void Sasu(Process dst)
         {
             this.srcSuji = Suji;
             this.suji = dst.Suji;
@@ -587,7 +587,7 @@ namespace Galdetec.KifuNarabe
         }
 
         /// <summary>
-        /// this (MasuBango)のマスに相当するコマは、引数の Button_Koma と同じ先後・種類のコマか？
+        /// this (Process)のマスに相当するコマは、引数の Button_Koma と同じ先後・種類のコマか？
         /// </summary>
         /// <param name="koma2"></param>
         /// <returns></returns>
@@ -603,7 +603,7 @@ namespace Galdetec.KifuNarabe
         }
 
         /// <summary>
-        /// this (MasuBango)のマスに相当するコマは、引数のButton_Koma Array達と異なるコマだったか？
+        /// this (Process)のマスに相当するコマは、引数のButton_Koma Array達と異なるコマだったか？
         /// </summary>
         /// <param name="kGroupArgs"></param>
         /// <returns></returns>
@@ -630,7 +630,7 @@ namespace Galdetec.KifuNarabe
         }
 
         /// <summary>
-        /// this (MasuBango)のマスに相当するコマは、引数のButton_Koma Array達と同一コマだったか？
+        /// this (Process)のマスに相当するコマは、引数のButton_Koma Array達と同一コマだったか？
         /// </summary>
         /// <param name="kGroupArgs"></param>
         /// <returns></returns>
@@ -657,7 +657,7 @@ namespace Galdetec.KifuNarabe
         }
 
         /// <summary>
-        /// this (MasuBango)のマスに相当するコマは、引数のButton_Koma Array達のうち同一コマを見つけたらそのインスタンスを返し、無ければ nullを返す。
+        /// this (Process)のマスに相当するコマは、引数のButton_Koma Array達のうち同一コマを見つけたらそのインスタンスを返し、無ければ nullを返す。
         /// </summary>
         /// <param name="kGroupArgs"></param>
         /// <returns></returns>
@@ -684,7 +684,7 @@ namespace Galdetec.KifuNarabe
         }
 
 
-        public bool Contains(MasuBango masu)
+        public bool Contains(Process masu)
         {
             bool ret = false;
             if (masu.Match(this))
