@@ -15,11 +15,12 @@ namespace Galdetec.KifuNarabe
         /// <param name="process1">指した手。null なら空文字列</param>
         public string ToText(bool sengoHyoji, Process process, Process process1)
         {
-            StringBuilder sb = new StringBuilder();
             if (null == process1)
             {
                 return "";
             }
+
+            StringBuilder sb = new StringBuilder();
 
             if (sengoHyoji)
             {
