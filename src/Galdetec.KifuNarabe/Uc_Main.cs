@@ -93,6 +93,7 @@ namespace Galdetec.KifuNarabe
         /// </summary>
         public void SetTxtOutput(string text)
         {
+            this.txtOutput.Select(0, 0);
             this.txtOutput.Text = text;
         }
 
@@ -101,6 +102,7 @@ namespace Galdetec.KifuNarabe
         /// </summary>
         public void ClearTxtOutput()
         {
+            this.txtOutput.Select(0, 0);
             this.txtOutput.Text = "";
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using Galdetec.KifuNarabe;
 using Xunit;
 
@@ -74,6 +75,31 @@ namespace KifuNarabe.Tests
             Assert.Contains("<td><span class=\"koma1x\">馬</span></td>", html);
             // 先手の駒台に取った角
             Assert.Matches("▲先手\\s*<div[^>]*>\\s*角\\s*</div>", html);
+        }
+
+        [Fact]
+        public void Buttons_WriteTheTextBox_WhileItsTextIsSelected()
+        {
+            var uc = new TestUc_Main();
+            var form = new Form();
+            form.Controls.Add(uc);
+            form.Show();
+            TextBox txtOutput = uc.Controls.OfType<TextBox>().Single();
+
+            // HTML を全選択したまま、SFEN、クリアー を押す
+            uc.ClickAt(uc.Btn_Html.Bounds);
+            txtOutput.Focus();
+            txtOutput.SelectAll();
+            uc.ClickAt(uc.Btn_Kifu2.Bounds);
+            Assert.Equal("position startpos moves", uc.TxtOutput.Trim());
+
+            uc.ClickAt(uc.Btn_Html.Bounds);
+            txtOutput.Focus();
+            txtOutput.SelectAll();
+            uc.ClickAt(uc.Btn_Clear.Bounds);
+            Assert.Equal("", uc.TxtOutput);
+            Assert.Empty(uc.Taikyoku.Kifu.Kyokumen.Btns_ByOkiba(Okiba.SHOGIBAN));
+            form.Close();
         }
     }
 }
