@@ -1,3 +1,4 @@
+using Galdetec.KifuNarabe;
 using Xunit;
 
 namespace KifuNarabe.Tests
@@ -18,7 +19,7 @@ namespace KifuNarabe.Tests
 
             uc.ClickAt(uc.Btn_Clear.Bounds);
             uc.ClickAt(uc.Btn_Kifu2.Bounds);
-            Assert.Equal("position 9/9/9/9/9/9/9/9/9 b K1R1B1G2S2N2L2P9 k1r1b1g2s2n2l2p9 1 moves", uc.TxtOutput.Trim());
+            Assert.Equal("position 9/9/9/9/9/9/9/9/9 b K1R1B1G2S2N2L2P9k1r1b1g2s2n2l2p9 1 moves", uc.TxtOutput.Trim());
         }
 
         [Fact]
@@ -33,6 +34,23 @@ namespace KifuNarabe.Tests
             var uc2 = new TestUc_Main();
             uc2.Yomikomi(uc.TxtOutput.Replace("position startpos moves ", ""));
             Assert.Equal(uc.KyokumenText, uc2.KyokumenText);
+        }
+
+        [Fact]
+        public void Kifu_AfterClear_ShowsTheMovesFromThatPosition()
+        {
+            var uc = new TestUc_Main();
+            uc.ClickAt(uc.Btn_Clear.Bounds);
+            uc.ClickAt(uc.Taikyoku.Kifu.Kyokumen.Btns_ByOkibaSyurui(Okiba.SENTE_KOMADAI, KomaSyurui.FU)[0].Bounds);
+            uc.ClickMasu(5, 5);
+            uc.ClickAt(uc.Taikyoku.Kifu.Kyokumen.Btns_ByOkibaSyurui(Okiba.GOTE_KOMADAI, KomaSyurui.FU)[0].Bounds);
+            uc.ClickMasu(5, 4);
+            uc.ClickMasu(5, 5);
+            uc.ClickMasu(5, 4);
+
+            uc.ClickAt(uc.Btn_Kifu1.Bounds);
+
+            Assert.EndsWith(" moves ▲５五歩打△５四歩打▲５四歩", uc.TxtOutput);
         }
     }
 }

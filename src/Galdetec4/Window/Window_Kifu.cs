@@ -43,6 +43,8 @@ namespace Galdetec.KifuNarabe
             var taikyoku = new Taikyoku();
             taikyoku.Kifu.SetStartpos(this.Kifu.Startpos);
             Actions_Kifu.Syokihaichi(taikyoku);
+            string restText;
+            Translator_SfenStartpos.TranslateSfenStartpos(this.Kifu.Startpos, out restText, taikyoku);
             foreach (var process in this.Kifu.ProcessList)
             {
                 View_Fugo fugo_1view;

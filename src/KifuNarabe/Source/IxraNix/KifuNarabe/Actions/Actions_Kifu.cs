@@ -147,7 +147,7 @@ namespace Galdetec.KifuNarabe
 
             uc_Main.ClearTxtOutput();
 
-            uc_Main.Taikyoku.Kifu.SetStartpos("9/9/9/9/9/9/9/9/9 b K1R1B1G2S2N2L2P9 k1r1b1g2s2n2l2p9 1");
+            uc_Main.Taikyoku.Kifu.SetStartpos("9/9/9/9/9/9/9/9/9 b K1R1B1G2S2N2L2P9k1r1b1g2s2n2l2p9 1");
 
         }
 
