@@ -59,6 +59,25 @@ namespace KifuNarabe.Tests
             Assert.Equal(KomaSyurui.OH, uc.Koma(5, 1).Masu.Syurui);
             Assert.Equal(Sengo.SENTE, uc.Koma(5, 5).Masu.Sengo);
             Assert.Equal("後手", uc.LblSengo.Text);
+
+            // 標準の形：枚数、駒の文字 の順。1枚なら枚数なし
+            uc.Yomikomi("4k4/9/9/9/9/9/9/9/4K4 b 2Pp 1");
+            Assert.Equal(new[] { "SENTE FU", "SENTE FU" }, uc.Komadai(Okiba.SENTE_KOMADAI));
+            Assert.Equal(new[] { "GOTE FU" }, uc.Komadai(Okiba.GOTE_KOMADAI));
+            Assert.Equal("", uc.TxtOutput);
+        }
+
+        [Fact]
+        public void Fugotext_Hiku_MovesThePieceThatGoesBack()
+        {
+            var uc = new TestUc_Main();
+
+            // ３三の角は引いて、７七の角は上がって５五へ行ける
+            uc.Yomikomi("4k4/9/6B2/9/9/9/2B6/9/4K4 b - 1 ▲５五角引");
+
+            Assert.Null(uc.Koma(3, 3));
+            Assert.Equal(KomaSyurui.KAKU, uc.Koma(7, 7).Masu.Syurui);
+            Assert.Equal(KomaSyurui.KAKU, uc.Koma(5, 5).Masu.Syurui);
         }
 
         [Fact]

@@ -267,8 +267,8 @@ namespace Galdetec.KifuNarabe
                                     do_SrcH_Kaku = false;
                                     break;
                                 case AgaruHiku.Hiku:
-                                    do_SrcB_Kaku = false;
-                                    do_SrcH_Kaku = false;
+                                    do_SrcD_Kaku = false;
+                                    do_SrcF_Kaku = false;
                                     break;
                             }
 

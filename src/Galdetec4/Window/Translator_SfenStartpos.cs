@@ -16,6 +16,8 @@ namespace Galdetec.KifuNarabe
 
             var startposFlag = false;
             restText = text;
+            // 持ち駒を 枚数、駒の文字 の順（1枚なら枚数なし。例 2Pp）に書いた標準の形は、駒の文字、枚数 の順（P2p1）に直して読む
+            text = Regex.Replace(text, @"^(\s*\S+ [bw] )([\dKRBGSNLPkrbgsnlp]*[KRBGSNLPkrbgsnlp])(?= )", m => m.Groups[1].Value + Regex.Replace(m.Groups[2].Value, @"(\d*)(\D)", h => h.Groups[2].Value + ("" == h.Groups[1].Value ? "1" : h.Groups[1].Value)));
             var regex = new Regex(@"^\s*([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+)/([123456789KRBGSNLPkrbgsnlp\+]+) (b|w) \-?(?:K(\d+))?(?:R(\d+))?(?:B(\d+))?(?:G(\d+))?(?:S(\d+))?(?:N(\d+))?(?:L(\d+))?(?:P(\d+))?(?:k(\d+))?(?:r(\d+))?(?:b(\d+))?(?:g(\d+))?(?:s(\d+))?(?:n(\d+))?(?:l(\d+))?(?:p(\d+))? (\d+)", RegexOptions.Singleline);
             var matches = regex.Matches(text);
             foreach (Match match in matches)

@@ -205,8 +205,8 @@ namespace Galdetec.KifuNarabe
                                 src_kaku1_sh_y = false;
                                 break;
                             case AgaruHiku.Hiku: // lowering
-                                src_kaku1_ue_h = false;
-                                src_kaku1_sh_y = false;
+                                src_kaku2_ue_s = false;
+                                src_kaku3_nana_m = false;
                                 break;
                         }
                         switch(migiHidari)

@@ -143,7 +143,7 @@ namespace Galdetec.KifuNarabe
             agaruRyu = null;
             hikuRyu = null;
 
-            List<Button_Koma> list = FindKomaBySyuruiAll(Okiba.SHOGIBAN, syurui);
+            List<Button_Koma> list = FindKomaByOkibaSengoSyurui(Okiba.SHOGIBAN, sengo, syurui);
             if (2 != list.Count) return;
 
             //横方向の判定
@@ -413,17 +413,10 @@ namespace Galdetec.KifuNarabe
                 switch (agaruHiku)
                 {
                     case AgaruHiku.Agaru:
-                        par4 = true;
-                        par2 = true;
-                        par1 = true;
-
                         par0 = false;
                         par6 = false;
                         break;
                     case AgaruHiku.Hiku:
-                        par0 = true;
-                        par6 = true;
-
                         par4 = false;
                         par2 = false;
                         par1 = false;

@@ -81,9 +81,10 @@ namespace Galdetec.KifuNarabe
         public Kyokumen Clone()
         {
             Kyokumen result = new Kyokumen();
+            result.Items.Clear();
             foreach (Button_Koma b in this.Items)
             {
-                result.Items.Add(b);
+                result.Items.Add(new Button_Koma(b.Masu.Okiba, b.Masu.Syurui, b.Masu.Suji, b.Masu.Dan, b.Masu.SrcSuji, b.Masu.SrcDan, b.Masu.Sengo) { Masu = b.Masu, Moved = b.Moved });
             }
             return result;
         }
@@ -301,7 +302,7 @@ namespace Galdetec.KifuNarabe
             agaruRyu = null;
             hikuRyu = null;
 
-            List<Button_Koma> rslt = this.Btns_BySyuruiAll(Okiba.SHOGIBAN, syurui);
+            List<Button_Koma> rslt = this.Btns_ByOkibaSengoSyurui(Okiba.SHOGIBAN, sengo, syurui);
 
             if (2 != rslt.Count)
             {
@@ -577,15 +578,10 @@ namespace Galdetec.KifuNarabe
                 switch (agaruHiku)
                 {
                     case AgaruHiku.Agaru:
-                        migiHiki = true;
-                        hidariAgari = true;
-                        sugu = true;
                         migiAgari = false;
                         hidariHiki = false;
                         break;
                     case AgaruHiku.Hiku:
-                        migiAgari = true;
-                        hidariHiki = true;
                         migiHiki = false;
                         hidariAgari = false;
                         sugu = false;
