@@ -20,57 +20,57 @@ namespace Galdetec.KifuNarabe
 
 
             // 一段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 1, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 3, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 4, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 5, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 6, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 7, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 9, 7, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 1, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 3, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 4, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 5, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 6, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 7, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 9, 7, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
             // 二段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 8, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 8, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 8, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 8, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
             // 三段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 1, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 3, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 4, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 5, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 6, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 7, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 9, 9, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 1, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 2, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 3, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 4, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 5, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 6, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 7, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 8, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, shogiban, Okiba.KOMABUKURO, 9, 9, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
 
             // 一段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 1, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 3, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 4, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 5, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 6, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 7, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 9, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 1, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 3, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 4, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 5, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 6, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 7, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 9, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
             // 二段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
             // 三段目
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 1, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 3, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 4, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 5, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 6, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 7, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 9, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 1, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 2, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 3, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 4, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 5, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 6, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 7, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 9, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
             KomaSyurui nariSyurui;
             foreach (Button_Koma koma in taikyoku.Kifu.Kyokumen.Items)
@@ -95,47 +95,47 @@ namespace Galdetec.KifuNarabe
             uc_Main.Taikyoku.Init();// 初期化
 
 
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 1, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 2, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 3, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.SENTE, Okiba.SENTE_KOMADAI, Okiba.KOMABUKURO, 4, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 1, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 2, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 3, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 4, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
-            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 5, -97, -97, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 2, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 3, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 4, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 1, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 2, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 3, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
+            uc_Main.Taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, Okiba.GOTE_KOMADAI, Okiba.KOMABUKURO, 4, 5, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
 
 

@@ -22,8 +22,8 @@ namespace Galdetec.KifuNarabe
 
 
             Okiba okibaTmp = Okiba.SHOGIBAN;
-            int suji = -98;
-            int dan = -98;
+            int suji = Process.INITIALIZED_SUJI;
+            int dan = Process.INITIALIZED_DAN;
 
             // P1
             this.Items.Add(new Button_Koma(okibaTmp, KomaSyurui.FU, suji, dan, 0, 0, Sengo.SENTE));

@@ -86,8 +86,8 @@ namespace Galdetec.KifuNarabe
         /// </summary>
         public void Init()
         {
-            this.ittemaeSuji = -98;
-            this.ittemaeDan = -98;
+            this.ittemaeSuji = Process.INITIALIZED_SUJI;
+            this.ittemaeDan = Process.INITIALIZED_DAN;
             this.sengo = Galdetec.KifuNarabe.Sengo.SENTE;
             this.kifu.Kyokumen.ClearAllSelectedFlag();
             this.kifu.Kyokumen.ClearAllMoverdFlag();
@@ -121,8 +121,8 @@ namespace Galdetec.KifuNarabe
                     koma.Masu.Sengo,
                     Okiba.KOMABUKURO,
                     koma.Masu.Okiba,
-                    -93,
-                    -93,
+                    Process.TUKAWANAI_SRCSRC_SUJI,
+                    Process.TUKAWANAI_SRCSRC_DAN,
                     koma.Masu.Suji,
                     koma.Masu.Dan,
                     Converter.SyuruiToFunariCase(koma.Masu.Syurui),

@@ -153,8 +153,8 @@ namespace Galdetec.KifuNarabe
                     okiba,//OkibaTo,
                     suji,//To.Suji,
                     dan,//To.Dan,
-                    -94,//From.Suji,
-                    -94,//From.Dan,
+                    Process.ITTEMAE_KYOKUMEN_SUJI,//From.Suji,
+                    Process.ITTEMAE_KYOKUMEN_DAN,//From.Dan,
                     src_syurui,//MoveSyurui,
                     KomaSyurui.UNKNOWN//TargetSyurui
                     );
@@ -744,8 +744,8 @@ namespace Galdetec.KifuNarabe
                         break;
                 }
 
-                src_suji = -92;
-                src_dan = -92;
+                src_suji = Process.DA_SUJI;
+                src_dan = Process.DA_DAN;
             }
 
             KomaSyurui dst_syurui;

@@ -139,8 +139,8 @@ namespace Galdetec.KifuNarabe
                                     koma.Masu.Okiba, //元の置き場
                                     suji, //行
                                     dan, //段
-                                    -98, //元の行
-                                    -98, //元の段
+                                    Process.INITIALIZED_SUJI, //元の行
+                                    Process.INITIALIZED_DAN, //元の段
                                     syurui, //駒種類
                                     koma.Masu.Syurui //成り元 駒種類
                                     );

@@ -91,13 +91,13 @@ namespace Galdetec.KifuNarabe
             KomaSyurui src_syurui;
             Converter.SfenUttaSyurui(str1, out src_syurui);
 
-            int src_suji = -95;
+            int src_suji = Process.ERROR_SUJI;
             if (KomaSyurui.UNKNOWN == src_syurui)
             {
                 int.TryParse(str1, out src_suji);
             }
 
-            int src_dan = -95;
+            int src_dan = Process.ERROR_DAN;
             if ("*" != str2)
             {
                 src_dan = Converter.AlphabetToInt(str2);
@@ -115,8 +115,8 @@ namespace Galdetec.KifuNarabe
                         Okiba.NO_USE,
                         src_suji,
                         src_dan,
-                        -93,
-                        -93,
+                        Process.TUKAWANAI_SRCSRC_SUJI,
+                        Process.TUKAWANAI_SRCSRC_DAN,
                         KomaSyurui.UNKNOWN,
                         KomaSyurui.UNKNOWN
                         )

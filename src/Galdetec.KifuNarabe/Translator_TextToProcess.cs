@@ -84,7 +84,7 @@ namespace Galdetec.KifuNarabe
                     okiba = Okiba.SENTE_KOMADAI;
                 }
             }
-            MasuBango dst = new MasuBango(dstSengo, Okiba.SHOGIBAN, okiba, suji, dan, -94, -94, srcSyurui, KomaSyurui.UNKNOWN);
+            MasuBango dst = new MasuBango(dstSengo, Okiba.SHOGIBAN, okiba, suji, dan, MasuBango.ITTEMAE_KYOKUMEN_SUJI, MasuBango.ITTEMAE_KYOKUMEN_DAN, srcSyurui, KomaSyurui.UNKNOWN);
             Button_Koma src = null;
             // When the information of a computer's book's source does not have a berth number, it asks with 0-0.
             bool is00 = false;
@@ -779,8 +779,8 @@ namespace Galdetec.KifuNarabe
             }
             else
             {
-                masu_suji = -92;
-                masu_dan  = -92;
+                masu_suji = MasuBango.DA_SUJI;
+                masu_dan  = MasuBango.DA_DAN;
             }
             KomaSyurui srcSyuruiReal;
             if(NariFunari.yes == nariFunari)
