@@ -59,7 +59,7 @@ namespace Galdetec.KifuNarabe
             process1 = new Process(process.Sengo, Okiba.SHOGIBAN, koma.Masu.Okiba, process.Suji, process.Dan, srcSuji, srcDan, process.Syurui, koma.Masu.Syurui);
 
             koma.Masu.Sasu(process1);
-            kyokumen.ClearAllMoverdFlag();
+            kyokumen.ClearAllMovedFlag();
             koma.Moved = true;
             Actions_Koma.RefreshKomaLocation(koma, taikyoku);
 

@@ -214,7 +214,7 @@ namespace Galdetec.KifuNarabe
         /// <summary>
         /// 成、不成
         /// </summary>
-        public static NariFunari NariToBool(string moji)
+        public static NariFunari StrToNariFunari(string moji)
         {
             switch (moji)
             {

@@ -1535,7 +1535,7 @@ namespace Galdetec.KifuNarabe
             }
         }
 
-        public void ClearAllMoverdFlag()
+        public void ClearAllMovedFlag()
         {
             foreach (Button_Koma k in Kyokumen.Items)
             {

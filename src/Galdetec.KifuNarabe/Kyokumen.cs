@@ -1240,10 +1240,10 @@ namespace Galdetec.KifuNarabe
             {
                 BtnsSyomenMigi[i] = this.Btn_AtMasu(sengo, syomenMigi[i]);
             }
-            Button_Koma[] BtnsSymenHidari = new Button_Koma[8];
+            Button_Koma[] BtnsSyomenHidari = new Button_Koma[8];
             for (int i = 0; i < 8; i++)
             {
-                BtnsSymenHidari[i] = this.Btn_AtMasu(sengo, syomenHidari[i]);
+                BtnsSyomenHidari[i] = this.Btn_AtMasu(sengo, syomenHidari[i]);
             }
 
             bool migiAgari = false;
@@ -1286,7 +1286,7 @@ namespace Galdetec.KifuNarabe
             {
                 if (hidariHiki == true)
                 {
-                    if (Btn.Masu.ExistsOnaji(BtnsSymenHidari))
+                    if (Btn.Masu.ExistsOnaji(BtnsSyomenHidari))
                     {
                         result = Btn;
                         break;
@@ -1347,7 +1347,7 @@ namespace Galdetec.KifuNarabe
             bool hidariYoko;
             bool migi;
             bool hidari;
-            bool agarya;
+            bool yoru;
             bool agaru;
             bool hiku;
             Button_Koma migiRyu;
@@ -1368,7 +1368,7 @@ namespace Galdetec.KifuNarabe
                 hidariYoko = false;
                 migi = false;
                 hidari = false;
-                agarya = false;
+                yoru = false;
                 agaru = false;
                 hiku = false;
 
@@ -1389,7 +1389,7 @@ namespace Galdetec.KifuNarabe
                     switch (agaruHiku)
                     {
                         case AgaruHiku.Yoru:
-                            agarya = true;
+                            yoru = true;
                             break;
                         case AgaruHiku.Agaru:
                             agaru = true;
@@ -1399,7 +1399,7 @@ namespace Galdetec.KifuNarabe
                             break;
                     }
 
-                    if (!agarya && !migi && !hidari && !agaru && !hiku)
+                    if (!yoru && !migi && !hidari && !agaru && !hiku)
                     {
                         // 斜め
                         hidariAgari = true;
@@ -1515,7 +1515,7 @@ namespace Galdetec.KifuNarabe
                             break;
                         }
                     }
-                    if (agarya == true)
+                    if (yoru == true)
                     {
                         Btns_Ryu(sengo, KomaSyurui.RYU, out migiRyu, out hidariRyu, out agaruRyu, out hikuRyu);
 
@@ -1593,7 +1593,7 @@ namespace Galdetec.KifuNarabe
                     switch (agaruHiku)
                     {
                         case AgaruHiku.Yoru:
-                            agarya = true;
+                            yoru = true;
                             break;
                         case AgaruHiku.Agaru:
                             agaru = true;
@@ -1606,7 +1606,7 @@ namespace Galdetec.KifuNarabe
                             break;
                     }
 
-                    if (!agarya && !migi && !hidari && !agaru && !hiku)
+                    if (!yoru && !migi && !hidari && !agaru && !hiku)
                     {
                         // 斜め
                         migiAgari = true;
@@ -1722,7 +1722,7 @@ namespace Galdetec.KifuNarabe
                             break;
                         }
                     }
-                    if (agarya == true)
+                    if (yoru == true)
                     {
                         Btns_Ryu(sengo, KomaSyurui.RYU, out migiRyu, out hidariRyu, out agaruRyu, out hikuRyu);
 
@@ -1810,7 +1810,7 @@ namespace Galdetec.KifuNarabe
             bool migiShita;
             bool migi;
             bool hidari;
-            bool agarya;
+            bool yoru;
             bool agaru;
             bool hiku;
             Button_Koma migiUma;
@@ -1831,7 +1831,7 @@ namespace Galdetec.KifuNarabe
                 migiShita = false;
                 migi = false;
                 hidari = false;
-                agarya = false;
+                yoru = false;
                 agaru = false;
                 hiku = false;
 
@@ -1855,7 +1855,7 @@ namespace Galdetec.KifuNarabe
                     switch (agaruHiku)
                     {
                         case AgaruHiku.Yoru:
-                            agarya = true;
+                            yoru = true;
                             break;
                         case AgaruHiku.Agaru:
                             agaru = true;
@@ -1868,7 +1868,7 @@ namespace Galdetec.KifuNarabe
                             break;
                     }
 
-                    if (!agarya && !migi && !hidari && !agaru && !hiku)
+                    if (!yoru && !migi && !hidari && !agaru && !hiku)
                     {
                         // 上下左右
                         migiAgari = true;
@@ -1984,7 +1984,7 @@ namespace Galdetec.KifuNarabe
                             break;
                         }
                     }
-                    if (agarya == true)
+                    if (yoru == true)
                     {
                         Btns_Ryu(sengo, KomaSyurui.UMA, out migiUma, out hidariUma, out agaruUma, out hikuUma);
 
@@ -2062,7 +2062,7 @@ namespace Galdetec.KifuNarabe
                     switch (agaruHiku)
                     {
                         case AgaruHiku.Yoru:
-                            agarya = true;
+                            yoru = true;
                             break;
                         case AgaruHiku.Agaru:
                             agaru = true;
@@ -2075,7 +2075,7 @@ namespace Galdetec.KifuNarabe
                             break;
                     }
 
-                    if (!agarya && !migi && !hidari && !agaru && !hiku)
+                    if (!yoru && !migi && !hidari && !agaru && !hiku)
                     {
                         // 上下左右
                         migiAgari = true;
@@ -2191,7 +2191,7 @@ namespace Galdetec.KifuNarabe
                             break;
                         }
                     }
-                    if (agarya == true)
+                    if (yoru == true)
                     {
                         Btns_Ryu(sengo, KomaSyurui.UMA, out migiUma, out hidariUma, out agaruUma, out hikuUma);
 
@@ -2335,7 +2335,7 @@ namespace Galdetec.KifuNarabe
                 item.SelectFirstTouch = false;
             }
         }
-        public void ClearAllMoverdFlag()
+        public void ClearAllMovedFlag()
         {
             foreach (Button_Koma item in this.Items)
             {

@@ -90,7 +90,7 @@ namespace Galdetec.KifuNarabe
             this.ittemaeDan = Process.INITIALIZED_DAN;
             this.sengo = Galdetec.KifuNarabe.Sengo.SENTE;
             this.kifu.Kyokumen.ClearAllSelectedFlag();
-            this.kifu.Kyokumen.ClearAllMoverdFlag();
+            this.kifu.Kyokumen.ClearAllMovedFlag();
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace Galdetec.KifuNarabe
         {
             MigiHidari migiHidari = Converter.StrToMigiHidari(strMigiHidari);
             AgaruHiku agaruHiku = Converter.StrToAgaruHiku(strAgaruHiku);
-            NariFunari nariFunari = Converter.NariToBool(strNariFunari);
+            NariFunari nariFunari = Converter.StrToNariFunari(strNariFunari);
             DaHyoji daHyoji = Converter.StrToDaHyoji(strDaHyoji);
             KomaSyurui src_syurui = Converter.MojiToSyurui(strSrcSyurui);
 

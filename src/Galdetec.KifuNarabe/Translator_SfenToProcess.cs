@@ -74,14 +74,14 @@ namespace Galdetec.KifuNarabe
             return rt;
         }
 
-        /// <param name="str1">数字、またはSfen漢字</param>
+        /// <param name="strSrcSuji">数字、またはSfen漢字</param>
         /// <param name="strNari">"+"かnull</param>
         /// <param name="taikyoku">手番を参照する</param>
         public static void TranslateArgsToProcess(
-            string str1,
-            string str2,
-            string str3,
-            string str4,
+            string strSrcSuji,
+            string strSrcDan,
+            string strDstSuji,
+            string strDstDan,
             string strNari,
             out Process process,
             Kyokumen kyokumen,
@@ -89,23 +89,23 @@ namespace Galdetec.KifuNarabe
             )
         {
             KomaSyurui src_syurui;
-            Converter.SfenUttaSyurui(str1, out src_syurui);
+            Converter.SfenUttaSyurui(strSrcSuji, out src_syurui);
 
             int src_suji = Process.ERROR_SUJI;
             if (KomaSyurui.UNKNOWN == src_syurui)
             {
-                int.TryParse(str1, out src_suji);
+                int.TryParse(strSrcSuji, out src_suji);
             }
 
             int src_dan = Process.ERROR_DAN;
-            if ("*" != str2)
+            if ("*" != strSrcDan)
             {
-                src_dan = Converter.AlphabetToInt(str2);
+                src_dan = Converter.AlphabetToInt(strSrcDan);
             }
                      
             int dst_suji;
-            int.TryParse(str3, out dst_suji);
-            int dst_dan = Converter.AlphabetToInt(str4);
+            int.TryParse(strDstSuji, out dst_suji);
+            int dst_dan = Converter.AlphabetToInt(strDstDan);
 
             Button_Koma src = kyokumen.Btn_AtMasuDokodemo(
                     Okiba.SHOGIBAN,

@@ -55,7 +55,7 @@ namespace Galdetec.KifuNarabe
         {
             MigiHidari   migiHidari = Converter.StrToMigiHidari(strMigiHidari);
             AgaruHiku    agaruHiku  = Converter.StrToAgaruHiku(strAgaruHiku);
-            NariFunari   nariFunari = Converter.NariToBool(strNariFunari);
+            NariFunari   nariFunari = Converter.StrToNariFunari(strNariFunari);
             DaHyoji      daHyoji    = Converter.StrToDaHyoji(strDaHyoji);
             // Ido sakikoma
             srcSyurui = Converter.MojiToSyurui(strSrcSyurui);

@@ -43,12 +43,12 @@ namespace Galdetec.KifuNarabe
         /// <summary>
         /// 棋譜（日本語の符号）ボタン
         /// </summary>
-        public Button2 Btn_Kifu1 { get; private set; }
+        public Button2 Btn_Kifu { get; private set; }
 
         /// <summary>
         /// 棋譜（SFEN）ボタン
         /// </summary>
-        public Button2 Btn_Kifu2 { get; private set; }
+        public Button2 Btn_Sfen { get; private set; }
 
         /// <summary>
         /// メイン画面
@@ -62,8 +62,8 @@ namespace Galdetec.KifuNarabe
             this.Btn_Clear = new Button2("クリアー", 120, 10, 100, 35, 16.0F);
             this.Btn_Html = new Button2("HTML", 230, 10, 100, 35, 16.0F);
             this.Btn_Yomikomi = new Button2("読込", 340, 10, 100, 35, 16.0F);
-            this.Btn_Kifu1 = new Button2("棋譜", 450, 10, 100, 35, 16.0F);
-            this.Btn_Kifu2 = new Button2("SFEN", 560, 10, 100, 35, 16.0F);
+            this.Btn_Kifu = new Button2("棋譜", 450, 10, 100, 35, 16.0F);
+            this.Btn_Sfen = new Button2("SFEN", 560, 10, 100, 35, 16.0F);
 
             this.LblSengo = new Label();
             this.LblSengo.Location = new Point(680, 15);
@@ -108,7 +108,7 @@ namespace Galdetec.KifuNarabe
 
         private Button2[] Buttons
         {
-            get { return new Button2[] { this.Btn_Syokihaichi, this.Btn_Clear, this.Btn_Html, this.Btn_Yomikomi, this.Btn_Kifu1, this.Btn_Kifu2 }; }
+            get { return new Button2[] { this.Btn_Syokihaichi, this.Btn_Clear, this.Btn_Html, this.Btn_Yomikomi, this.Btn_Kifu, this.Btn_Sfen }; }
         }
 
         private void Uc_Main_Paint(object sender, PaintEventArgs e)
@@ -155,13 +155,13 @@ namespace Galdetec.KifuNarabe
             {
                 this.Yomikomi();
             }
-            else if (this.Btn_Kifu1.HitByMouse(e.X, e.Y))
+            else if (this.Btn_Kifu.HitByMouse(e.X, e.Y))
             {
-                this.SetTxtOutput(new Kifu1View(this.Taikyoku.Kifu).ToText());
+                this.SetTxtOutput(new KifuFugoView(this.Taikyoku.Kifu).ToText());
             }
-            else if (this.Btn_Kifu2.HitByMouse(e.X, e.Y))
+            else if (this.Btn_Sfen.HitByMouse(e.X, e.Y))
             {
-                this.SetTxtOutput(new Kifu2View(this.Taikyoku.Kifu).ToText());
+                this.SetTxtOutput(new KifuSfenView(this.Taikyoku.Kifu).ToText());
             }
             else
             {
@@ -238,7 +238,7 @@ namespace Galdetec.KifuNarabe
             this.Taikyoku.Kifu.Kyokumen.ClearAllSelectedFlag();
             if (Translator_SfenStartpos.TranslateSfenStartpos(text, out restText, this.Taikyoku))
             {
-                this.Taikyoku.Kifu.Kyokumen.ClearAllMoverdFlag();
+                this.Taikyoku.Kifu.Kyokumen.ClearAllMovedFlag();
                 this.Taikyoku.Kifu.Clear();
                 this.Taikyoku.Kifu.SetStartpos(text.Substring(0, text.Length - restText.Length).Trim());
             }

@@ -6,7 +6,7 @@ namespace Galdetec.KifuNarabe
     /// <summary>
     /// 棋譜窓
     /// </summary>
-    public class Kifu1View
+    public class KifuFugoView
     {
         /// <summary>
         /// 棋譜
@@ -24,7 +24,7 @@ namespace Galdetec.KifuNarabe
         /// 棋譜窓
         /// </summary>
         /// <param name="kifu">棋譜</param>
-        public Kifu1View(Kifu kifu)
+        public KifuFugoView(Kifu kifu)
         {
             this.kifu = kifu.Clone();
         }
@@ -59,7 +59,7 @@ namespace Galdetec.KifuNarabe
     /// <summary>
     /// 棋譜窓
     /// </summary>
-    public class Kifu2View
+    public class KifuSfenView
     {
         /// <summary>
         /// 棋譜
@@ -77,7 +77,7 @@ namespace Galdetec.KifuNarabe
         /// 棋譜窓
         /// </summary>
         /// <param name="kifu">棋譜</param>
-        public Kifu2View(Kifu kifu)
+        public KifuSfenView(Kifu kifu)
         {
             this.kifu = kifu.Clone();
         }

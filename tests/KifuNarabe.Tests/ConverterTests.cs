@@ -22,9 +22,9 @@ namespace KifuNarabe.Tests
         [Fact]
         public void MoveMarks_NariFunariDaAndPieceNames()
         {
-            Assert.Equal(NariFunari.Nari, Converter.NariToBool("成"));
-            Assert.Equal(NariFunari.Funari, Converter.NariToBool("不成"));
-            Assert.Equal(NariFunari.None, Converter.NariToBool(""));
+            Assert.Equal(NariFunari.Nari, Converter.StrToNariFunari("成"));
+            Assert.Equal(NariFunari.Funari, Converter.StrToNariFunari("不成"));
+            Assert.Equal(NariFunari.None, Converter.StrToNariFunari(""));
             Assert.Equal(DaHyoji.Visible, Converter.StrToDaHyoji("打"));
             Assert.Equal(DaHyoji.Invisible, Converter.StrToDaHyoji(""));
             Assert.Equal(KomaSyurui.RYU, Converter.MojiToSyurui("龍"));

@@ -14,11 +14,11 @@ namespace KifuNarabe.Tests
             var uc = new TestUc_Main();
             uc.Yomikomi("▲７六歩△３四歩▲２二角成△同銀▲４五角打");
 
-            uc.ClickAt(uc.Btn_Kifu2.Bounds);
+            uc.ClickAt(uc.Btn_Sfen.Bounds);
             Assert.Equal("position startpos moves 7g7f 3c3d 8h2b+ 3a2b B*4e", uc.TxtOutput.Trim());
 
             uc.ClickAt(uc.Btn_Clear.Bounds);
-            uc.ClickAt(uc.Btn_Kifu2.Bounds);
+            uc.ClickAt(uc.Btn_Sfen.Bounds);
             Assert.Equal("position 9/9/9/9/9/9/9/9/9 b K1R1B1G2S2N2L2P9k1r1b1g2s2n2l2p9 1 moves", uc.TxtOutput.Trim());
         }
 
@@ -28,7 +28,7 @@ namespace KifuNarabe.Tests
             var uc = new TestUc_Main();
             uc.Yomikomi("▲７六歩△３四歩▲２二角成△同銀▲４五角打");
 
-            uc.ClickAt(uc.Btn_Kifu1.Bounds);
+            uc.ClickAt(uc.Btn_Kifu.Bounds);
 
             Assert.Equal("position startpos moves ▲７六歩△３四歩▲２二角成△２二銀▲４五角打", uc.TxtOutput);
             var uc2 = new TestUc_Main();
@@ -48,7 +48,7 @@ namespace KifuNarabe.Tests
             uc.ClickMasu(5, 5);
             uc.ClickMasu(5, 4);
 
-            uc.ClickAt(uc.Btn_Kifu1.Bounds);
+            uc.ClickAt(uc.Btn_Kifu.Bounds);
 
             Assert.EndsWith(" moves ▲５五歩打△５四歩打▲５四歩", uc.TxtOutput);
         }

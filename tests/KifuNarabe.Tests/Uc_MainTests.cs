@@ -90,7 +90,7 @@ namespace KifuNarabe.Tests
             uc.ClickAt(uc.Btn_Html.Bounds);
             txtOutput.Focus();
             txtOutput.SelectAll();
-            uc.ClickAt(uc.Btn_Kifu2.Bounds);
+            uc.ClickAt(uc.Btn_Sfen.Bounds);
             Assert.Equal("position startpos moves", uc.TxtOutput.Trim());
 
             uc.ClickAt(uc.Btn_Html.Bounds);
