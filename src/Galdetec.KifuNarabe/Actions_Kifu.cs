@@ -72,11 +72,11 @@ namespace Galdetec.KifuNarabe
             taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 8, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
             taikyoku.Kifu.Kyokumen.Items[kyokumenItemsIndex++].Masu.Sasu(new Process(Sengo.GOTE, shogiban, Okiba.KOMABUKURO, 9, 1, Process.KOMABUKURO_SUJI, Process.KOMABUKURO_DAN, KomaSyurui.UNKNOWN, KomaSyurui.UNKNOWN));
 
-            KomaSyurui nariSyurui;
+            KomaSyurui funariSyurui;
             foreach (Button_Koma koma in taikyoku.Kifu.Kyokumen.Items)
             {
-                nariSyurui = koma.Masu.ToFunariCase();
-                koma.Masu = new Process(koma.Masu.Sengo, koma.Masu.Okiba, koma.Masu.SrcOkiba, koma.Masu.Suji, koma.Masu.Dan, koma.Masu.SrcSuji, koma.Masu.SrcDan, nariSyurui, nariSyurui);
+                funariSyurui = koma.Masu.ToFunariCase();
+                koma.Masu = new Process(koma.Masu.Sengo, koma.Masu.Okiba, koma.Masu.SrcOkiba, koma.Masu.Suji, koma.Masu.Dan, koma.Masu.SrcSuji, koma.Masu.SrcDan, funariSyurui, funariSyurui);
                 Actions_Koma.RefreshKomaLocation(koma, taikyoku);
             }
             taikyoku.Kifu.Clear();

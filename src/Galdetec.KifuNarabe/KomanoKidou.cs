@@ -166,180 +166,140 @@ namespace Galdetec.KifuNarabe
 
 		public static List<Process> SrcA_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 0, 1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 0, 1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 0, -1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 0, -1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcB_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 1, 1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 1, 1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, -1, -1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, -1, -1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcC_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 1, 0));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 1, 0));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, -1, 0));
-				list = list3;
+				list.Add(itaru.Offset(sengo, -1, 0));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcD_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 1, -1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 1, -1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, -1, 1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, -1, 1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcE_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 0, -1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 0, -1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 0, 1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 0, 1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcF_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, -1, -1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, -1, -1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 1, 1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 1, 1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcG_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, -1, 0));
-				list = list2;
+				list.Add(itaru.Offset(sengo, -1, 0));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 1, 0));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 1, 0));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcH_Oh(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, -1, 1));
-				list = list2;
+				list.Add(itaru.Offset(sengo, -1, 1));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 1, -1));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 1, -1));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcI_Kei(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, 1, -2));
-				list = list2;
+				list.Add(itaru.Offset(sengo, 1, -2));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, -1, 2));
-				list = list3;
+				list.Add(itaru.Offset(sengo, -1, 2));
 			}
 			return list;
 		}
 
 		public static List<Process> SrcJ_Kei(Sengo sengo, Process itaru)
 		{
-			List<Process> list;
+			List<Process> list = new List<Process>();
 			if (Sengo.GOTE == sengo)
 			{
-				List<Process> list2 = new List<Process>();
-				list2.Add(itaru.Offset(sengo, -1, -2));
-				list = list2;
+				list.Add(itaru.Offset(sengo, -1, -2));
 			}
 			else
 			{
-				List<Process> list3 = new List<Process>();
-				list3.Add(itaru.Offset(sengo, 1, 2));
-				list = list3;
+				list.Add(itaru.Offset(sengo, 1, 2));
 			}
 			return list;
 		}

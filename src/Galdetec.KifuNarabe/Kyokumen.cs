@@ -2262,9 +2262,6 @@ namespace Galdetec.KifuNarabe
         /// <returns></returns>
         public Button_Koma Btn_ByDestination(Sengo sengo, Process ms, KomaSyurui syurui, MigiHidari migiHidari, AgaruHiku agaruHiku)
         {
-            List<Button_Koma> rslt = this.Btns_ByOkiba(Okiba.SHOGIBAN);
-            rslt = this.Btns_BySengo(sengo, rslt);
-            rslt = this.Btns_BySyurui(syurui, rslt);
             Button_Koma result = null;
 
             switch (syurui)

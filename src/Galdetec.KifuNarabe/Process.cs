@@ -161,8 +161,7 @@ namespace Galdetec.KifuNarabe
         /// <returns></returns>
         public Process Src()
         {
-            Process m2 = new Process(this.Sengo, this.Okiba, SrcOkiba, srcSuji, srcDan, TUKAWANAI_SRCSRC_SUJI, TUKAWANAI_SRCSRC_DAN, SrcSyurui, KomaSyurui.FU);
-            return m2;
+            return new Process(this.Sengo, this.Okiba, SrcOkiba, srcSuji, srcDan, TUKAWANAI_SRCSRC_SUJI, TUKAWANAI_SRCSRC_DAN, SrcSyurui, KomaSyurui.FU);
         }
 
         /// <summary>

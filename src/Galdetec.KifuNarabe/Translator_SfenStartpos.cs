@@ -271,18 +271,15 @@ namespace Galdetec.KifuNarabe
             var i = 0;
             foreach (var koma in list)
             {
-                Process processTmp;
-                {
-                    processTmp = Actions_Koma.GetKomadaiSpace(mOkiba, taikyoku);
-                }
+                Process space = Actions_Koma.GetKomadaiSpace(mOkiba, taikyoku);
 
                 // 駒
                 koma.Masu = new Process(
                         mSengo, //先後
                         mOkiba, //置場
                         koma.Masu.Okiba, //元の置き場
-                        processTmp.Suji, //行
-                        processTmp.Dan, //段
+                        space.Suji, //行
+                        space.Dan, //段
                         koma.Masu.Suji, //元の行
                         koma.Masu.Dan, //元の段
                         mSyurui, //駒種類
