@@ -96,7 +96,10 @@ namespace Galdetec.KifuNarabe
                 pen = Pens.Black;
             }
             g1.DrawRectangle(pen, Bounds);
-            g1.DrawString(this.Text, new Font(FontFamily.GenericSerif, FontSize), Brushes.Black, Bounds.Location);
+            using (Font font = new Font(FontFamily.GenericSerif, FontSize))
+            {
+                g1.DrawString(this.Text, font, Brushes.Black, Bounds.Location);
+            }
         }
 
         /// <summary>
